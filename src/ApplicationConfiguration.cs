@@ -16,7 +16,9 @@ namespace dreambook
             // change after the first control exists.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+#if NETCOREAPP3_0_OR_GREATER
             Application.SetHighDpiMode(HighDpiMode.SystemAware);
+#endif
         }
     }
 }
