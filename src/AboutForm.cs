@@ -85,6 +85,10 @@ namespace dreambook
             menu.Items.Add(copyItem);
 
             mail.ContextMenuStrip = menu;
+#if NETFRAMEWORK
+            // Mono gives a TextBox a default ContextMenu that would show instead of the strip.
+            mail.ContextMenu = null;
+#endif
 
             Controls.Add(lblLicence);
             Controls.Add(lblCopyRight);
@@ -138,6 +142,9 @@ namespace dreambook
                 }
                 catch
                 {
+                    // Mono's shell execute on Linux finds xdg-open but does not run it, so the
+                    // URL is handed to xdg-open itself.
+                    try { Process.Start("xdg-open", u); } catch { }
                 }
             };
 

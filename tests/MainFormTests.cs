@@ -54,7 +54,7 @@ namespace dreambook.Tests
         private void Press(string button) => All(_form).OfType<Button>().Single(b => b.Text == button).PerformClick();
         private static string[] Rows(ListBox list) => list.Items.Cast<object>().Select(x => x.ToString()).ToArray();
 
-        private static void Raise(Control c, string handler, MouseEventArgs e) =>
+        private static void Raise(Control c, string handler, EventArgs e) =>
             typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
 
         private static void Select(ListBox list, params int[] rows)
@@ -225,17 +225,36 @@ namespace dreambook.Tests
         }
 
         [Fact]
-        public void AboutCopiesEmail()
+        public void AboutCopiesEmailAndOpensLinks()
         {
+            // A stand-in browser on PATH records the address it is asked to open.
+            string bin = Path.Combine(Path.GetTempPath(), "dreambook-browser"), opened = Path.Combine(bin, "opened");
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), $"#!/bin/sh\necho \"$1\" > {opened}\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+
             string title = null;
+            object defaultMenu = null;
             WithDialog(_form, "Инфо", (AboutForm f) =>
             {
                 title = f.Text;
+                Raise(All(f).OfType<Label>().Single(l => l.Text == "Home Page"), "OnClick", EventArgs.Empty);
                 Clipboard.Clear();
-                All(f).OfType<TextBox>().Single().ContextMenuStrip.Items[0].PerformClick();
+                var mail = All(f).OfType<TextBox>().Single();
+                // Mono shows a ContextMenu left on the box (its default one, blocking) instead of the strip.
+                defaultMenu = typeof(Control).GetField("context_menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mail);
+                mail.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Копирай имейл").PerformClick();
             });
             Assert.Equal("Относно", title);
+            Assert.Null(defaultMenu);
             Assert.Equal("author@mail.example", Clipboard.GetText());
+            for (int i = 0; i < 50 && !File.Exists(opened); i++)
+                System.Threading.Thread.Sleep(100);
+            Environment.SetEnvironmentVariable("PATH", path);
+            Assert.Equal("https://homepage.example\n", File.ReadAllText(opened));
+            Directory.Delete(bin, true);
         }
     }
 }
