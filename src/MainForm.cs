@@ -227,7 +227,8 @@ namespace dreambook
             // the persisted frequent list.
             _liveResultsList.MouseClick += (s, e) =>
             {
-                if (_liveResultsList.SelectedItem is DreamData entry)
+                int index = _liveResultsList.IndexFromPoint(e.Location);
+                if (index != ListBox.NoMatches && _liveResultsList.GetSelected(index) && _liveResultsList.Items[index] is DreamData entry)
                 {
                     AddEntriesToSaved(new[] { entry });
                 }
@@ -508,12 +509,13 @@ namespace dreambook
             try
             {
                 // The whole list is written each time. If the write fails, the in-memory list is
-                // kept as it is.
+                // kept as it is and the user is told.
                 string json = JsonSerializer.Serialize(_frequentDreams, new JsonSerializerOptions { WriteIndented = true });
                 File.WriteAllText(_frequentDreamsPath, json, System.Text.Encoding.UTF8);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show($"Често сънуваните символи не бяха запазени.{Environment.NewLine}{ex.Message}", "Грешка при запис", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 

@@ -67,7 +67,8 @@ namespace dreambook.Tests
         private void ClickResult(int row)
         {
             Select(Results, row);
-            Raise(Results, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            var r = Results.GetItemRectangle(row);
+            Raise(Results, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, r.X + 5, r.Y + 5, 0));
         }
 
         private static void RightClick(ListBox list, int row)
@@ -77,13 +78,13 @@ namespace dreambook.Tests
             list.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Изчисти").PerformClick();
         }
 
-        // Opens a modal window from the menu, hands it to act while it is shown, then closes it.
-        private static void WithDialog<T>(Form owner, string menu, Action<T> act) where T : Form
+        // Opens a modal window, hands it to act while it is shown, then closes it.
+        private static void WithDialog<T>(Action open, Action<T> act) where T : Form
         {
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                var dialog = Application.OpenForms.OfType<T>().FirstOrDefault();
+                var dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Modal);
                 if (dialog == null)
                     return;
                 timer.Stop();
@@ -91,9 +92,14 @@ namespace dreambook.Tests
                 finally { dialog.Close(); }
             };
             timer.Start();
+            open();
+            timer.Dispose();
+        }
+
+        private static void Menu(Form owner, string menu)
+        {
             var items = owner.MainMenuStrip.Items.Cast<ToolStripMenuItem>();
             items.Concat(items.SelectMany(i => i.DropDownItems.Cast<ToolStripMenuItem>())).Single(i => i.Text == menu).PerformClick();
-            timer.Dispose();
         }
 
         private static int VolumeEntries() =>
@@ -169,6 +175,14 @@ namespace dreambook.Tests
             Select(Results, 2);
             Press("ЗАПАЗИ");
             Assert.False(File.Exists(FrequentPath));
+
+            // A failed write is shown to the user.
+            Directory.CreateDirectory(FrequentPath);
+            string title = null;
+            Select(Results, 1);
+            WithDialog(() => Press("ЗАПАЗИ"), (Form f) => title = f.Text);
+            Directory.Delete(FrequentPath);
+            Assert.Equal("Грешка при запис", title);
         }
 
         [Fact]
@@ -208,7 +222,7 @@ namespace dreambook.Tests
             using var restarted = Open();
             string count = null, afterClear = null;
             string[] rows = null;
-            WithDialog(restarted, "Често сънувани", (FrequentDreamsForm f) =>
+            WithDialog(() => Menu(restarted, "Често сънувани"), (FrequentDreamsForm f) =>
             {
                 count = All(f).OfType<Label>().First().Text;
                 var list = All(f).OfType<ListBox>().Single();
@@ -237,7 +251,7 @@ namespace dreambook.Tests
 
             string title = null;
             object defaultMenu = null;
-            WithDialog(_form, "Инфо", (AboutForm f) =>
+            WithDialog(() => Menu(_form, "Инфо"), (AboutForm f) =>
             {
                 title = f.Text;
                 Raise(All(f).OfType<Label>().Single(l => l.Text == "Home Page"), "OnClick", EventArgs.Empty);
