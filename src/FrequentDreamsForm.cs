@@ -124,7 +124,7 @@ namespace dreambook
                 return;
 
             int index = _list.IndexFromPoint(e.Location);
-            if (index != -1 && !_list.GetSelected(index))
+            if (index != ListBox.NoMatches && !_list.GetSelected(index))
             {
                 _list.ClearSelected();
                 _list.SetSelected(index, true);
@@ -138,7 +138,7 @@ namespace dreambook
         private void ClearSelectedOrAll()
         {
             // Only DreamData items count; anything else in the list box is ignored.
-            var selected = _list.SelectedItems.Cast<object>().OfType<DreamData>().ToList();
+            var selected = _list.SelectedItems.OfType<DreamData>().ToList();
 
             if (selected.Count > 0)
             {
@@ -177,9 +177,7 @@ namespace dreambook
             MainForm.UpdateHorizontalScroll(_list);
 
             // Total number of dream symbols currently present/inserted.
-            _countLabel.Text = _items.Count == 1
-                ? "Общо добавени символи: 1"
-                : $"Общо добавени символи: {_items.Count}";
+            _countLabel.Text = $"Общо добавени символи: {_items.Count}";
         }
 
         /// <summary>

@@ -238,7 +238,7 @@ namespace dreambook
 
             addToMyDreamButton.Click += (s, e) =>
             {
-                var selectedEntries = _liveResultsList.SelectedItems.Cast<object>().OfType<DreamData>().ToList();
+                var selectedEntries = _liveResultsList.SelectedItems.OfType<DreamData>().ToList();
                 if (selectedEntries.Count == 0 && _liveResultsList.SelectedItem is DreamData singleEntry)
                 {
                     selectedEntries.Add(singleEntry);
@@ -294,7 +294,7 @@ namespace dreambook
             _showLoadedStatus = false;
             // Removal works because the list box holds the same instances as _savedItems (see
             // RefreshSavedList). With nothing selected, everything is cleared.
-            var selectedEntries = _savedDreamList.SelectedItems.Cast<object>().OfType<DreamData>().ToList();
+            var selectedEntries = _savedDreamList.SelectedItems.OfType<DreamData>().ToList();
 
             if (selectedEntries.Count > 0)
             {
