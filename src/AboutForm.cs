@@ -95,9 +95,9 @@ namespace dreambook
             Controls.Add(mail);
 
             // Links
-            AddLnk("Поръчай", "https://bookshop.example/?cid=9&pid=10621", 140);
-            AddLnk("YouTube", "https://www.youtube.com/@ExampleChannel", 175);
-            AddLnk("Home Page", "https://homepage.example", 210);
+            AddLink("Поръчай", "https://bookshop.example/?cid=9&pid=10621", 140);
+            AddLink("YouTube", "https://www.youtube.com/@ExampleChannel", 175);
+            AddLink("Home Page", "https://homepage.example", 210);
 
             // Centred horizontally: (300 - 100) / 2 = 100. It sits below the last link, which ends
             // at 210 + 25 = 235.
@@ -113,13 +113,13 @@ namespace dreambook
         }
 
         /// <summary>
-        /// Adds a full-width, centred link label at vertical offset y that opens u when clicked.
+        /// Adds a full-width, centred link label at vertical offset y that opens url when clicked.
         /// </summary>
-        private void AddLnk(string t, string u, int y)
+        private void AddLink(string text, string url, int y)
         {
             var lbl = new Label
             {
-                Text = t,
+                Text = text,
                 Location = new Point(0, y),
                 Size = new Size(300, 25),
                 TextAlign = ContentAlignment.MiddleCenter,
@@ -135,7 +135,7 @@ namespace dreambook
                     // UseShellExecute must be true on .NET 8 so the URL opens in the default
                     // browser; with false it would be run as a program and fail. Errors are
                     // swallowed so a failed launch does not crash the window.
-                    Process.Start(new ProcessStartInfo(u)
+                    Process.Start(new ProcessStartInfo(url)
                     {
                         UseShellExecute = true
                     });
@@ -144,7 +144,7 @@ namespace dreambook
                 {
                     // Mono's shell execute on Linux finds xdg-open but does not run it, so the
                     // URL is handed to xdg-open itself.
-                    try { Process.Start("xdg-open", u); } catch { }
+                    try { Process.Start("xdg-open", url); } catch { }
                 }
             };
 

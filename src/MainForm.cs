@@ -41,7 +41,7 @@ namespace dreambook
         {
             SetupInterface();
             LoadFrequentDreams();
-            LoadSecureResources();
+            LoadVolumes();
             UpdateStatusLabel(showLoadedMessage: true);
         }
 
@@ -436,7 +436,7 @@ namespace dreambook
             _statusLabel.Text = $"Резултати от търсенето: {_liveResultsList.Items.Count}{Environment.NewLine}Моят сън: {savedStatus}";
         }
 
-        private void LoadSecureResources()
+        private void LoadVolumes()
         {
             try
             {
